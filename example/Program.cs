@@ -10,10 +10,16 @@ public static class Program
 {
     public static void Main() => Run(Console.In);
 
-    /// <summary>Reads commands until quit, the input's end, or the game quits.</summary>
+    /// <summary>Starts the build's scene 0, then plays the commands.</summary>
     public static void Run(TextReader input)
     {
         Engine.Start(Scenes.Build);
+        Play(input);
+    }
+
+    /// <summary>Reads commands until quit, the input's end, or the game quits.</summary>
+    public static void Play(TextReader input)
+    {
         for (string line; !Application.quit && (line = input.ReadLine()) != null && line.Trim() != "quit";)
         {
             string[] word = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);

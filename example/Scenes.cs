@@ -71,7 +71,7 @@ public static class Scenes
         ground.layer = GroundLayer;
         Collider<BoxCollider2D>(ground).size = new Vector2(20, 1);
         GameObject killZone = Make("KillZone", 0, -8);
-        Collider<BoxCollider2D>(killZone, true).size = new Vector2(60, 2);
+        Collider<BoxCollider2D>(killZone, true).size = new Vector2(200, 2);
         killZone.AddComponent<EnemyKillZone>();
 
         GameObject player = Make("Player", -3, -2.5f);
