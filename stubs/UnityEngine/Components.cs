@@ -53,7 +53,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static bool quit;
+        public static bool quit { get; internal set; }
 
         public static void Quit()
         {

@@ -37,7 +37,7 @@ namespace UnityEngine
         const float Gravity = -9.81f;
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        internal static IEnumerable<Collider2D> Colliders() =>
+        internal static List<Collider2D> Colliders() =>
             Engine.Live().SelectMany(go => go.GetComponents<Collider2D>()).Where(Usable).ToList();
 
         /// <summary>Enabled, on an active object, and not destroyed earlier in this step.</summary>
@@ -54,7 +54,7 @@ namespace UnityEngine
         internal static void Step()
         {
             float dt = Time.fixedDeltaTime;
-            List<Collider2D> colliders = Colliders().ToList();
+            List<Collider2D> colliders = Colliders();
             List<Collider2D> ground = colliders.Where(c => !c.isTrigger && c.Body == null).ToList();
             foreach (Rigidbody2D body in Engine.Live().SelectMany(go => go.GetComponents<Rigidbody2D>()).ToList())
             {

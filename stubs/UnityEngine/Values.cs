@@ -71,5 +71,5 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum KeyCode { None, A, C, D, X, Z, Space, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0 }
+    public enum KeyCode { A, C, D, X, Z, Space, Escape, LeftArrow, RightArrow, Mouse0 }
 }
