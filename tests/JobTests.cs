@@ -275,5 +275,7 @@ public class JobTests
     {
         Play(ToLevel + "press RightArrow\nframes 150");
         Assert.Null(GameObject.Find("Player"));
+        Type("frames 1350");
+        Assert.NotEmpty(Enemies);
     }
 }
