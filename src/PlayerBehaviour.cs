@@ -128,7 +128,8 @@ public class PlayerBehaviour : MonoBehaviour
 
     private void Update()
     {
-        if (m_Failed || m_Won)
+        // Update still runs while the pause menu holds timeScale at 0; no input is taken then.
+        if (m_Failed || m_Won || Time.timeScale == 0.0f)
             return;
 
        
