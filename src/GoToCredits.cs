@@ -10,7 +10,7 @@ using UnityStandardAssets._2D;
 /// </summary>
 public class GoToCredits : MonoBehaviour {
 
-    bool ToCredits;
+    bool Hovered;
 
     public Renderer rendNormal;
     public Renderer newSprite;
@@ -29,14 +29,14 @@ public class GoToCredits : MonoBehaviour {
 
     void OnMouseEnter()
     {
-        ToCredits = true;
+        Hovered = true;
         rendNormal.enabled = false;
         newSprite.enabled = true;
     }
 
     void OnMouseExit()
     {
-        ToCredits = false;
+        Hovered = false;
         rendNormal.enabled = true;
         newSprite.enabled = false;
     }
@@ -45,7 +45,7 @@ public class GoToCredits : MonoBehaviour {
     {
         // Unity sends OnMouseUp to the collider where the press began, so the hover flag also
         // requires the release to happen here.
-        if (ToCredits)
+        if (Hovered)
         {
             MenuClick.Play();
             // Yields until a later frame, so the click sound starts before the load.

@@ -10,7 +10,7 @@ using UnityStandardAssets._2D;
 /// </summary>
 public class GoToLvl01 : MonoBehaviour {
 
-    bool ToCredits;
+    bool Hovered;
 
     public AudioSource MenuClick;
 
@@ -27,17 +27,17 @@ public class GoToLvl01 : MonoBehaviour {
 
     void OnMouseEnter()
     {
-        ToCredits = true;
+        Hovered = true;
     }
 
     void OnMouseExit()
     {
-        ToCredits = false;
+        Hovered = false;
     }
 
     IEnumerator OnMouseUp()
     {
-        if (ToCredits)
+        if (Hovered)
         {
             MenuClick.Play();
             yield return new WaitForSeconds(0.0f);

@@ -9,7 +9,7 @@ using UnityStandardAssets._2D;
 /// </summary>
 public class GoToMainMenu : MonoBehaviour {
 
-    bool ToCredits;
+    bool Hovered;
 
     public Renderer rendNormal;
     public Renderer newSprite;
@@ -28,14 +28,14 @@ public class GoToMainMenu : MonoBehaviour {
 
     void OnMouseEnter()
     {
-        ToCredits = true;
+        Hovered = true;
         rendNormal.enabled = false;
         newSprite.enabled = true;
     }
 
     void OnMouseExit()
     {
-        ToCredits = false;
+        Hovered = false;
         rendNormal.enabled = true;
         newSprite.enabled = false;
     }
@@ -44,7 +44,7 @@ public class GoToMainMenu : MonoBehaviour {
     {
         // OnMouseUp goes to the collider where the press began; the flag also requires the release
         // here.
-        if (ToCredits)
+        if (Hovered)
         {
             MenuClick.Play();
             // Yields a frame so the click sound starts before the scene changes.

@@ -10,7 +10,7 @@ using UnityStandardAssets._2D;
 /// </summary>
 public class GoToQuit : MonoBehaviour {
 
-    bool ToCredits;
+    bool Hovered;
 
     public Renderer rendNormal;
     public Renderer newSprite;
@@ -29,14 +29,14 @@ public class GoToQuit : MonoBehaviour {
 
     void OnMouseEnter()
     {
-        ToCredits = true;
+        Hovered = true;
         rendNormal.enabled = false;
         newSprite.enabled = true;
     }
 
     void OnMouseExit()
     {
-        ToCredits = false;
+        Hovered = false;
         rendNormal.enabled = true;
         newSprite.enabled = false;
     }
@@ -44,7 +44,7 @@ public class GoToQuit : MonoBehaviour {
     IEnumerator OnMouseUp()
     {
         // The flag requires the release to be over the button, not just the press.
-        if (ToCredits)
+        if (Hovered)
         {
             MenuClick.Play();
             yield return new WaitForSeconds(0.0f);

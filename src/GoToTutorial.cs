@@ -10,7 +10,7 @@ using UnityStandardAssets._2D;
 /// </summary>
 public class GoToTutorial : MonoBehaviour {
 
-    bool ToCredits;
+    bool Hovered;
 
     public Renderer rendNormal;
     public Renderer newSprite;
@@ -29,14 +29,14 @@ public class GoToTutorial : MonoBehaviour {
 
     void OnMouseEnter()
     {
-        ToCredits = true;
+        Hovered = true;
         rendNormal.enabled = false;
         newSprite.enabled = true;
     }
 
     void OnMouseExit()
     {
-        ToCredits = false;
+        Hovered = false;
         rendNormal.enabled = true;
         newSprite.enabled = false;
     }
@@ -44,7 +44,7 @@ public class GoToTutorial : MonoBehaviour {
     IEnumerator OnMouseUp()
     {
         // The flag requires the release to be over the button, not just the press.
-        if (ToCredits)
+        if (Hovered)
         {
             MenuClick.Play();
             // Yields a frame so the click sound starts before the load.
