@@ -93,7 +93,7 @@ public class PlayerBehaviour : MonoBehaviour
     {
         if (m_Failed || m_Won)
             return;
-        bool jump = false;
+        bool crouch = false;
 
         // During an attack the input read just before it is kept.
         if (!m_Attack.active)
@@ -121,7 +121,7 @@ public class PlayerBehaviour : MonoBehaviour
             walkingSpeed = m_LastSpeed * Mathf.Abs(m_Attack.actionTime / AttackLenght);
         }
         // Pass all parameters to the character 2D controller script
-        m_Character.Move(walkingSpeed, jump, m_Jump);
+        m_Character.Move(walkingSpeed, crouch, m_Jump);
         // Reset the Jump variable
         m_Jump = false;
     }
